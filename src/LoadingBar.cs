@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class LoadingBar : MonoBehaviour {
+
+    public UISprite m_loadingSprite;
+	
+	void Start () {
+	
+	}
+	
+	void Update () {
+        // fillAmount follows the loading progress reported by LevelLoader.
+        m_loadingSprite.fillAmount = LevelLoader.s_instance.GetLoadingProgress();
+	}
+}

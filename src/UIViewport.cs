@@ -1,0 +1,58 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+[AddComponentMenu("NGUI/UI/Viewport Camera")]
+[RequireComponent(typeof(Camera))]
+public class UIViewport : MonoBehaviour
+{
+	public Camera sourceCamera;
+
+	public Transform topLeft;
+
+	public Transform bottomRight;
+
+	public float fullSize = 1f;
+
+	private Camera mCam;
+
+	private void Start()
+	{
+		mCam = GetComponent<Camera>();
+		if (sourceCamera == null)
+		{
+			sourceCamera = Camera.main;
+		}
+	}
+
+	private void LateUpdate()
+	{
+		if (!(topLeft != null) || !(bottomRight != null))
+		{
+			return;
+		}
+		if (topLeft.gameObject.activeInHierarchy)
+		{
+			Vector3 vector = sourceCamera.WorldToScreenPoint(topLeft.position);
+			Vector3 vector2 = sourceCamera.WorldToScreenPoint(bottomRight.position);
+			// Screen points are normalized to 0..1 with y up, so the bottom-right corner gives the
+			// rect's y. On 1000x500, corners (100,400) and (300,100) give rect (0.1, 0.2, 0.2,
+			// 0.6).
+			Rect rect = new Rect(vector.x / (float)Screen.width, vector2.y / (float)Screen.height, (vector2.x - vector.x) / (float)Screen.width, (vector.y - vector2.y) / (float)Screen.height);
+			float num = fullSize * rect.height;
+			// Assign only on change to avoid rewriting camera state every frame.
+			if (rect != mCam.rect)
+			{
+				mCam.rect = rect;
+			}
+			if (mCam.orthographicSize != num)
+			{
+				mCam.orthographicSize = num;
+			}
+			(mCam as Behaviour).enabled = true;
+		}
+		else
+		{
+			(mCam as Behaviour).enabled = false;
+		}
+	}
+}
