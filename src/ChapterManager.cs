@@ -182,11 +182,11 @@ public class ChapterManager : MonoBehaviour {
 	/// <summary>
 	/// Desactive ou active le controls du player
 	/// </summary>
-	/// <param name="b">If set to <c>true</c> b.</param>
-    public void ActiveControl(bool b)
+	/// <param name="active">If set to <c>true</c> active.</param>
+    public void ActiveControl(bool active)
     {
-        m_player.ActiveControl(b);
-        m_userControl.ChangeControl(b);
+        m_player.ActiveControl(active);
+        m_userControl.ChangeControl(active);
         m_userControl.Reinit();
     }
 
