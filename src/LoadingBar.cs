@@ -5,7 +5,7 @@ public class LoadingBar : MonoBehaviour {
     public UISprite m_loadingSprite;
 	
 	void Start () {
-	
+        GameManager.s_instance.LoadCurrentScene();
 	}
 	
 	void Update () {
