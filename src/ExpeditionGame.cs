@@ -58,7 +58,7 @@ public class ExpeditionGame : MonoBehaviour
 
 	private void OnEnable()
 	{
-		if (GameState.s_voiceSound)
+		if (!GameState.s_voiceSound)
 		{
 			m_audio.volume = 0.0f;
 		}
