@@ -18,7 +18,7 @@ namespace UnityEngine
         private static readonly List<KeyValuePair<Object, double>> s_destroys = new List<KeyValuePair<Object, double>>();
         private static readonly List<AsyncOperation> s_loads = new List<AsyncOperation>();
         internal static readonly Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
-        private static readonly Dictionary<string, MethodInfo[]> s_methods = new Dictionary<string, MethodInfo[]>();
+        private static readonly Dictionary<(Type, string), MethodInfo[]> s_methods = new Dictionary<(Type, string), MethodInfo[]>();
         internal static int s_frame;
         internal static int s_building;
         internal static int s_makingPrefab;
@@ -42,8 +42,7 @@ namespace UnityEngine
 
         private static MethodInfo[] Methods(Type type, string name)
         {
-            string key = type.FullName + ":" + name;
-            if (!s_methods.TryGetValue(key, out MethodInfo[] found))
+            if (!s_methods.TryGetValue((type, name), out MethodInfo[] found))
             {
                 List<MethodInfo> list = new List<MethodInfo>();
                 for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
@@ -51,7 +50,7 @@ namespace UnityEngine
                     list.AddRange(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                         .Where(m => m.Name == name && m.GetParameters().Length <= 1 && !m.IsAbstract));
                 }
-                s_methods[key] = found = list.ToArray();
+                s_methods[(type, name)] = found = list.ToArray();
             }
             return found;
         }
@@ -60,6 +59,7 @@ namespace UnityEngine
         internal static object Call(Component target, string name, object value = null)
         {
             MethodInfo[] methods = Methods(target.GetType(), name);
+            if (methods.Length == 0) return null;
             MethodInfo method = (value != null ? methods.FirstOrDefault(m => m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsInstanceOfType(value)) : null)
                 ?? methods.FirstOrDefault(m => m.GetParameters().Length == 0);
             if (method == null) return null;
