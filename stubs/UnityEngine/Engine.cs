@@ -198,9 +198,9 @@ namespace UnityEngine
             }
             ForEachRunning(behaviours, "Update");
             RunCoroutines();
-            ForEachRunning(LiveBehaviours(), "LateUpdate");
+            ForEachRunning(behaviours, "LateUpdate");
             GUI.s_labels.Clear();
-            ForEachRunning(LiveBehaviours(), "OnGUI");
+            ForEachRunning(behaviours, "OnGUI");
             RunDestroys();
             RunLoads();
         }
