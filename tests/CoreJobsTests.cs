@@ -8,9 +8,7 @@ using Xunit;
 
 public class CoreJobsTests
 {
-	static T Add<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
 	static void Run(IEnumerator e) { while (e.MoveNext()) { } }
-	static AudioClip Clip(string name) { return AudioClip.Create(name, 44100, 1, 44100, false); }
 	static string TempDir() { string d = Path.Combine(Path.GetTempPath(), "cj" + Guid.NewGuid().ToString("N")); Directory.CreateDirectory(d); return d; }
 	static string Logged(Action a)
 	{
@@ -24,7 +22,7 @@ public class CoreJobsTests
 	{
 		Host.Reset(); GameState.Reinit(); string dir = TempDir(); Host.SetDataPath(dir);
 		GameManager gm = null;
-		Host.MakeScene(() => { gm = Add<GameManager>("GM"); gm.m_currentScene = 3; });
+		Host.MakeScene(() => { gm = ChapterRig.Make<GameManager>("GM"); gm.m_currentScene = 3; });
 		GameState.s_currentPuzzle = 2;
 		GameState.s_currentParts.AddRange(new[] { true, false, true });
 		GameState.s_tutoJumpCompleted = GameState.s_tutoHitCompleted = GameState.s_tutoHitBisCompleted = GameState.s_tutoMoveCompleted = GameState.s_tutoCrawlCompleted = true;
@@ -75,7 +73,7 @@ public class CoreJobsTests
 	{
 		Host.Reset();
 		TextManager tm = null;
-		Host.MakeScene(() => tm = Add<TextManager>("Texts"));
+		Host.MakeScene(() => tm = ChapterRig.Make<TextManager>("Texts"));
 		Dialog d = tm.GetDialogByID("Captain");
 		Assert.Equal(3, d.DialogLines.Count);
 		Assert.Equal("Talk", d.DialogLines[0].Anim); Assert.Equal(1f, d.DialogLines[0].Timer); Assert.Equal("player", d.DialogLines[1].Type);
@@ -102,26 +100,15 @@ public class CoreJobsTests
 		Assert.Equal("other Talk 1.5 Hi", line.Type + " " + line.Anim + " " + line.Timer + " " + line.Text);
 
 		TextManager tm = null;
-		Host.MakeScene(() => { tm = Add<TextManager>("Texts"); tm.m_gameTexts = l; });
+		Host.MakeScene(() => { tm = ChapterRig.Make<TextManager>("Texts"); tm.m_gameTexts = l; });
 		Assert.Equal("One\nTwo", tm.GetClueDescription("C"));
 		Assert.Equal("A\nBCD", tm.GetInstructionByID("I"));
 	}
 
-	static SoundsManager Sounds(Action<GameObject> more = null)
+	static SoundsManager Sounds(Action more = null)
 	{
-		SoundsManager sm = null;
-		Host.MakeScene(() =>
-		{
-			sm = Add<SoundsManager>("Sounds");
-			PlayerSounds ps = sm.m_playerSounds = sm.gameObject.AddComponent<PlayerSounds>();
-			EnvironmentSounds es = sm.m_enviroSounds = sm.gameObject.AddComponent<EnvironmentSounds>();
-			ps.m_landWood = Clip("landWood"); ps.m_landGround = Clip("landGround"); ps.m_jumpSounds = new[] { Clip("jump") };
-			ps.m_walkWood = Clip("walkWood"); ps.m_runWood = Clip("runWood"); ps.m_runMetal = Clip("runMetal");
-			es.m_puzzleMusic = Clip("puzzleMusic"); es.m_runnerMusic = Clip("runnerMusic"); es.m_cobra = Clip("cobra"); es.m_take = Clip("take");
-			es.m_elevatorLoop = Clip("elevatorLoop"); es.m_moveBoxLoop = Clip("moveBoxLoop"); es.m_movingBox = Clip("movingBox");
-			more?.Invoke(sm.gameObject);
-		});
-		return sm;
+		Host.MakeScene(() => { ChapterRig.MakeManagers(); more?.Invoke(); });
+		return SoundsManager.s_instance;
 	}
 
 	[Fact]
@@ -131,49 +118,52 @@ public class CoreJobsTests
 		AudioSource[] a = Sounds().GetComponents<AudioSource>(); // music, step, player, interaction, loop
 		SoundsManager sm = SoundsManager.s_instance;
 		sm.PlayMusic("Puzzle");
-		Assert.Equal("puzzleMusic", a[0].clip.name); Assert.True(a[0].isPlaying);
+		Assert.Equal("m_puzzleMusic", a[0].clip.name); Assert.True(a[0].isPlaying);
 		sm.PlayMusic("Runner");
-		Assert.Equal("runnerMusic", a[0].clip.name);
+		Assert.Equal("m_runnerMusic", a[0].clip.name);
 		sm.PlayInteractionSound("Cobra");
-		Assert.Equal("cobra", a[3].clip.name); Assert.Equal(0.3f, a[3].volume); Assert.True(a[3].isPlaying);
+		Assert.Equal("m_cobra", a[3].clip.name); Assert.Equal(0.3f, a[3].volume); Assert.True(a[3].isPlaying);
 		sm.PlayInteractionSound("Take");
-		Assert.Equal("take", a[3].clip.name); Assert.Equal(0.8f, a[3].volume);
+		Assert.Equal("m_take", a[3].clip.name); Assert.Equal(0.8f, a[3].volume);
 		sm.PlayPlayerSound("Land", eGroundType.Wood);
-		Assert.Equal("landWood", a[2].clip.name); Assert.Equal(0.5f, a[2].volume); Assert.True(a[2].isPlaying);
+		Assert.Equal("m_landWood", a[2].clip.name); Assert.Equal(0.5f, a[2].volume); Assert.True(a[2].isPlaying);
 		sm.PlayPlayerSound("Jump", eGroundType.None);
-		Assert.Equal("jump", a[2].clip.name); Assert.Equal(0.4f, a[2].volume);
+		Assert.StartsWith("m_jumpSounds", a[2].clip.name); Assert.Equal(0.4f, a[2].volume);
 		sm.PlayLoopSound("Elevator");
 		sm.PlayLoopSound("MoveBox");
-		Assert.Equal("moveBoxLoop", a[4].clip.name); Assert.Equal(1f, a[4].volume); Assert.True(a[4].isPlaying);
+		Assert.Equal("m_moveBoxLoop", a[4].clip.name); Assert.Equal(1f, a[4].volume); Assert.True(a[4].isPlaying);
 		sm.EnableMusic(false);
 		Assert.Equal(0f, a[0].volume);
 		sm.EnableMusic(true);
 		Assert.Equal(0.3f, a[0].volume);
 		string log = Logged(() => { sm.PlayInteractionSound("Nope"); sm.PlayLoopSound("Nope2"); sm.PlayPlayerSound("Crawl", eGroundType.Metal); });
 		Assert.Contains("Sound Nope not found !", log); Assert.Contains("Sound Nope2 not found !", log); Assert.Contains("Sound Crawl not found !", log);
-		Assert.Equal("moveBoxLoop", a[4].clip.name);
+		Assert.Equal("m_moveBoxLoop", a[4].clip.name);
 	}
 
 	[Fact]
 	public void GroundTypePicksWalkOrRunStepsAndPauseMutesSteps()
 	{
-		Host.Reset();
-		SoundsManager sm = Sounds(g => g.AddComponent<ChapterManager>().enabled = false);
+		Host.Reset(); GameState.Reinit(); Host.SetDataPath(TempDir());
+		ChapterRig rig = ChapterRig.MakeChapter();
+		Host.RunSeconds(1);
+		Host.SetPointer(rig.m_camera.WorldToScreenPoint(rig.m_hero.transform.position) + new Vector3(300, 0, 0), true);
+		Host.RunSeconds(1);
+		SoundsManager sm = SoundsManager.s_instance;
 		AudioSource[] a = sm.GetComponents<AudioSource>();
-		sm.ChangeGroundType(eGroundType.Wood);
-		Assert.Equal("walkWood", a[1].clip.name); Assert.True(a[1].isPlaying);
-		sm.PlayInteractionSound("Take"); sm.PlayLoopSound("Pince"); sm.PlayMusic("Puzzle");
+		Assert.Equal("m_walkStreet", a[1].clip.name); Assert.True(a[1].isPlaying);
+		sm.PlayInteractionSound("Take"); sm.PlayLoopSound("Pince");
 		sm.PauseSound(true);
 		Assert.Equal(0f, a[1].volume);
-		Assert.False(a[2].isPlaying || a[3].isPlaying || a[4].isPlaying); Assert.True(a[0].isPlaying);
+		Assert.False(a[2].isPlaying || a[3].isPlaying || a[4].isPlaying); Assert.Equal("m_puzzleMusic", a[0].clip.name); Assert.True(a[0].isPlaying);
 		sm.PauseSound(false);
 		Assert.Equal(0.2f, a[1].volume); Assert.True(a[3].isPlaying && a[4].isPlaying);
 
 		Host.Reset();
-		sm = Sounds(g => g.AddComponent<RunnerManager>().enabled = false);
+		sm = Sounds(() => ChapterRig.Make<RunnerManager>("Runner").enabled = false);
 		a = sm.GetComponents<AudioSource>();
 		sm.ChangeGroundType(eGroundType.Metal);
-		Assert.Equal("runMetal", a[1].clip.name); Assert.True(a[1].isPlaying);
+		Assert.Equal("m_runMetal", a[1].clip.name); Assert.True(a[1].isPlaying);
 	}
 
 	[Fact]
@@ -183,7 +173,7 @@ public class CoreJobsTests
 		AudioSource src = null;
 		Host.MakeScene(() =>
 		{
-			src = Add<AudioSource>("Gulls");
+			src = ChapterRig.Make<AudioSource>("Gulls");
 			RandomRepeatSound r = src.gameObject.AddComponent<RandomRepeatSound>();
 			r.m_soundName = "Seagull"; r.m_soundsNumber = 2; r.m_minTime = 1f; r.m_maxTime = 2f;
 		});
@@ -197,7 +187,7 @@ public class CoreJobsTests
 	public void FpsDisplayDrawsSettledAverage()
 	{
 		Host.Reset();
-		Host.MakeScene(() => Add<FPSDisplay>("Fps"));
+		Host.MakeScene(() => ChapterRig.Make<FPSDisplay>("Fps"));
 		Host.RunFrames(200);
 		Assert.Equal(new[] { "16.7 ms (60 fps)" }, Host.ScreenLabels);
 	}
@@ -209,8 +199,8 @@ public class CoreJobsTests
 		SpriteRenderer sr = null; RotateConstantly rot = null;
 		Host.MakeScene(() =>
 		{
-			sr = Add<SpriteRenderer>("Flash"); FlashSprite f = sr.gameObject.AddComponent<FlashSprite>(); f.m_maxAlpha = 0.5f; f.m_minAlpha = 0.1f;
-			rot = Add<RotateConstantly>("Rot"); rot._z = 90f;
+			sr = ChapterRig.Make<SpriteRenderer>("Flash"); FlashSprite f = sr.gameObject.AddComponent<FlashSprite>(); f.m_maxAlpha = 0.5f; f.m_minAlpha = 0.1f;
+			rot = ChapterRig.Make<RotateConstantly>("Rot"); rot._z = 90f;
 		});
 		List<float> alpha = new List<float>();
 		for (int i = 0; i < 150; i++) { Host.RunFrame(); alpha.Add(sr.color.a); }
@@ -231,10 +221,10 @@ public class CoreJobsTests
 			Camera cam = null; Transform tl = null;
 			Host.MakeScene(() =>
 			{
-				Camera src = Add<Camera>("Main"); src.orthographic = true; src.orthographicSize = 250; src.gameObject.tag = "MainCamera";
+				Camera src = ChapterRig.Make<Camera>("Main"); src.orthographic = true; src.orthographicSize = 250; src.gameObject.tag = "MainCamera";
 				tl = new GameObject("TL").transform; tl.position = new Vector3(-400, 150, 10);
 				Transform br = new GameObject("BR").transform; br.position = new Vector3(-200, -150, 10);
-				cam = Add<Camera>("Viewport"); UIViewport v = cam.gameObject.AddComponent<UIViewport>(); v.topLeft = tl; v.bottomRight = br;
+				cam = ChapterRig.Make<Camera>("Viewport"); UIViewport v = cam.gameObject.AddComponent<UIViewport>(); v.topLeft = tl; v.bottomRight = br;
 			});
 			Host.RunFrame();
 			Rect r = cam.rect;
@@ -256,9 +246,9 @@ public class CoreJobsTests
 		Host.MakeScene(() =>
 		{
 			target = new GameObject("Target").transform; target.position = new Vector3(1, 2, 3);
-			clone = Add<ClonePosition>("Clone"); clone.m_objectToClone = target;
+			clone = ChapterRig.Make<ClonePosition>("Clone"); clone.m_objectToClone = target;
 			hero = new GameObject("Hero").transform; hero.position = new Vector3(6, 0, 0);
-			cam = Add<ExtraCamera>("Cam"); cam.transform.position = new Vector3(0, 1, -5);
+			cam = ChapterRig.Make<ExtraCamera>("Cam"); cam.transform.position = new Vector3(0, 1, -5);
 			cam.m_leftPoint = new GameObject("L").transform; cam.m_leftPoint.position = new Vector3(-10, 0, 0);
 			cam.m_rightPoint = new GameObject("R").transform; cam.m_rightPoint.position = new Vector3(10, 0, 0);
 			cam.m_characterTrs = hero;
@@ -271,5 +261,20 @@ public class CoreJobsTests
 		Assert.Equal(new Vector3(1, 2, 3), clone.transform.position);
 		Assert.InRange(cam.transform.position.x, 9.5f, 9.9999f);
 		Assert.Equal("02:05", ToolsBox.SecondsToMinuts(125.9f));
+	}
+
+	[Fact]
+	public void ScreenHitsGoToTheTrackerAndAreDroppedWithoutIt()
+	{
+		Host.Reset(); GameState.Reinit(); Host.SetDataPath(TempDir());
+		ChapterRig rig = ChapterRig.MakeChapter();
+		Host.RunFrame();
+		rig.m_book.OpenClose();
+		AnalyticsEvents.OnChoosePlayer("Blake");
+		Assert.Equal(new[] { "Port", "Blake-Carnet", "Blake" }, Analytics.gua.m_screenHits);
+		AnalyticsTracker old = Analytics.gua; Analytics.gua = null;
+		string log = Logged(() => { AnalyticsEvents.OnScreenHit("Lost"); AnalyticsEvents.OnChoosePlayer("Ethan"); });
+		Assert.Contains("gua doesnt exist", log); Assert.DoesNotContain("Lost", log);
+		Assert.Equal(3, old.m_screenHits.Count);
 	}
 }
