@@ -65,6 +65,7 @@ public class ChapterManager : MonoBehaviour {
         {
             Debug.Log("Chapter : New game");
             GameState.s_characterPosition = m_startPoint.position;
+            m_puzzles[m_currentPuzzle].Active();
             // Moves the start point to the saved position, so the SetPosition call below places
             // the player there.
             m_intro.GetComponent<TweenAlpha>().AddOnFinished(DisplayObjectif);

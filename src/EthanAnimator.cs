@@ -8,11 +8,13 @@ using System.Collections;
 public class EthanAnimator : MonoBehaviour 
 {
 	private Animator m_animator;
+	private Player m_player;
 
 	// Use this for initialization
 	void Awake () 
 	{
 		m_animator = GetComponentInChildren<Animator>();
+		m_player = GetComponent<Player>();
 	}
 
 	/////////////////////////////////////////////////////////////////////////
@@ -57,6 +59,9 @@ public class EthanAnimator : MonoBehaviour
 	public void CrawlAnim(bool state)
 	{
 		m_animator.SetBool( "IsCrawling", state );
+
+		// No control while crawling and standing up; PlayerPuzzle's EndCrawl gives it back.
+		m_player.ActiveControl(false);
 	}
 
 	/////////////////////////////////////////////////////////////////////////
