@@ -39,7 +39,7 @@ public class UIDialog : UISpeak {
 		if (m_audio.isPlaying) {
 			m_audio.Stop();
 		}
-		AudioClip clip = (AudioClip)Resources.Load ("Sounds/Dialogs/" + m_dialogID + m_currentLine, typeof(AudioClip));
+		AudioClip clip = (AudioClip)Resources.Load ("Sounds/Dialogs/" + m_dialogID + "_" + m_currentLine, typeof(AudioClip));
 		m_audio.clip = clip;
 		m_audio.PlayOneShot(clip);
 		// m_nextLine is set to the clip length plus 0.5 s. NextLine resets it to 10 before each
