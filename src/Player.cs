@@ -30,7 +30,9 @@ public abstract class Player : MonoBehaviour
 
 	// Booleans
 	protected bool m_canControl = true;
-	protected bool m_isGrounded;
+	// The hero stands on the ground in his scene; the ground checker's triggers come only after
+	// the first Starts (RunnerManager stops him there), so he counts as grounded until Update reads it.
+	protected bool m_isGrounded = true;
 	protected bool m_isJumping;
 
 	// Timer
