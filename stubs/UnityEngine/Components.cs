@@ -11,7 +11,8 @@ namespace UnityEngine
         internal readonly HashSet<string> m_triggers = new HashSet<string>();
 
         public void SetBool(string name, bool value) { m_parameters[name] = value; }
-        public bool GetBool(string name) { return m_parameters.TryGetValue(name, out object v) && v is bool b && b; }
+        // As in Unity, a trigger reads as true until it is reset.
+        public bool GetBool(string name) { return m_triggers.Contains(name) || m_parameters.TryGetValue(name, out object v) && v is bool b && b; }
         public void SetInteger(string name, int value) { m_parameters[name] = value; }
         public int GetInteger(string name) { return m_parameters.TryGetValue(name, out object v) && v is int i ? i : 0; }
         public void SetFloat(string name, float value) { m_parameters[name] = value; }
