@@ -117,7 +117,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public bool useGravity = true;
         public float mass = 1f;
-        public bool isKinematic;
 
         public void AddForce(Vector3 force) { velocity += force * 0.02f / mass; }
         public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
@@ -132,14 +131,12 @@ namespace UnityEngine
     public class CapsuleCollider : Collider
     {
         public float height = 2f;
-        public float radius = 0.5f;
         public Vector3 center;
     }
 
     public class BoxCollider : Collider
     {
         public Vector3 center;
-        public Vector3 size = Vector3.one;
     }
 
     public class Collision
@@ -155,7 +152,6 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
         public Rect rect = new Rect(0, 0, 1, 1);
 
         public static Camera main
@@ -203,7 +199,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public Color color = Color.white;
-        public float intensity = 1f;
     }
 
     public class ParticleSystem : Component

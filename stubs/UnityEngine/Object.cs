@@ -174,11 +174,6 @@ namespace UnityEngine
             return Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
         }
 
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-        }
-
         public static GameObject Find(string name)
         {
             return Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
@@ -254,10 +249,6 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_done = true; }
-
         public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get { return Engine.DeltaTime; } }
         public static float time { get { return (float)Engine.Now; } }
-        public static int frameCount { get { return Engine.s_frame; } }
     }
 
     public static class Input
@@ -49,7 +48,6 @@ namespace UnityEngine
         public static void InitState(int seed) { s_random = new System.Random(seed); }
         public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)s_random.NextDouble() * (max - min); }
-        public static float value { get { return (float)s_random.NextDouble(); } }
     }
 
     public static class Debug
@@ -212,7 +210,6 @@ namespace UnityEngine
     {
         public static Color color;
         public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -277,7 +274,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { m_listeners.Add(call); }
         public void RemoveListener(UnityAction call) { m_listeners.Remove(call); }
-        public void RemoveAllListeners() { m_listeners.Clear(); }
 
         public void Invoke()
         {
