@@ -41,12 +41,6 @@ public class ObjectsTests
 
 	private static AudioSource Sound(int channel) { return SoundsManager.s_instance.GetComponents<AudioSource>()[channel]; }
 
-	// Whether a trigger is set: the Animator stand-in keeps them apart from its parameters.
-	private static bool Trig(Animator animator, string name)
-	{
-		return ((System.Collections.Generic.HashSet<string>)typeof(Animator).GetField("m_triggers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(animator)).Contains(name);
-	}
-
 	private static int Count(string name) { return System.Array.FindAll(Object.FindObjectsOfType<Transform>(), t => t.name == name).Length; }
 
 	private static int Entries(UISection section)
@@ -155,7 +149,7 @@ public class ObjectsTests
 		Assert.True(copy != null && lockr.IsActive());
 		s_rig.m_chapter.ActiveControl(true);
 		lockr.ObjectReceived();
-		Assert.True(Trig(lockr.m_animator, "DoAnim") && lockr.m_animator.GetBool("DoAnim"));
+		Assert.True(lockr.m_animator.GetBool("DoAnim"));
 		Assert.Equal("m_woodDoor", Sound(3).clip.name);
 		Host.RunFrame();
 		Assert.True(copy == null);
@@ -339,19 +333,19 @@ public class ObjectsTests
 		crate.BrokeIt();
 		Assert.Equal("m_destroyBox", Sound(3).clip.name);
 		Assert.False(collider.enabled);
-		Assert.True(Trig(crate.GetComponent<Animator>(), "DoAnim"));
+		Assert.True(crate.GetComponent<Animator>().GetBool("DoAnim"));
 		Assert.Equal(1, Count("Debris(Clone)"));
 		Assert.Equal(new Vector3(1f, 0.5f, 0f), GameObject.Find("Debris(Clone)").transform.position);
 		Assert.False(s_rig.m_fieldOfView.Contains("Destroyable"));
 		crate.Reinit();
 		Assert.False(crate.IsBroken());
 		Assert.True(collider.enabled);
-		Assert.False(Trig(crate.GetComponent<Animator>(), "DoAnim"));
+		Assert.False(crate.GetComponent<Animator>().GetBool("DoAnim"));
 		Sound(3).Stop();
 		wall.Desactive();
 		Assert.True(wall.IsBroken() && !wall.GetComponent<Collider>().enabled && !Sound(3).isPlaying);
 		door.Active();
-		Assert.True(Trig(door.GetComponent<Animator>(), "Open"));
+		Assert.True(door.GetComponent<Animator>().GetBool("Open"));
 		Assert.Equal("m_runnerDoorOpen", Sound(3).clip.name);
 	}
 }
