@@ -349,7 +349,6 @@ namespace UnityEngine
             if (!s_scenes.ContainsKey(name))
             {
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
-                if (operation != null) operation.m_failed = true;
                 return;
             }
             if (operation == null)

@@ -179,11 +179,9 @@ namespace UnityEngine
             return Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, true); }
+        public void SendMessage(string methodName) { SendMessage(methodName, null); }
 
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, true); }
-
-        internal void SendMessage(string methodName, object value, bool withArg)
+        public void SendMessage(string methodName, object value)
         {
             if (!activeInHierarchy) return;
             foreach (Component c in m_components.ToArray())

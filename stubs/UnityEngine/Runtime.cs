@@ -177,7 +177,6 @@ namespace UnityEngine
     {
         internal string m_scene;
         internal int m_frames;
-        internal bool m_failed;
 
         public float progress { get; internal set; }
         public bool isDone { get; internal set; }
