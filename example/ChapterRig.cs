@@ -64,19 +64,28 @@ public class ChapterRig
 	}
 
 	/// <summary>
-	/// The managers of the menu scene, kept across scenes by their own Awake.
+	/// The managers of the menu scene; GameManager, LevelLoader and TextManager are kept across
+	/// scenes by their own Awake.
 	/// </summary>
 	public static void MakeManagers(params string[] scenes)
 	{
 		Make<GameManager>("GameManager").m_scenes = scenes;
 		Make<LevelLoader>("LevelLoader");
 		Make<TextManager>("TextManager");
+		MakeSounds();
+		Make<Analytics>("Analytics");
+	}
+
+	/// <summary>
+	/// The sounds manager that each scene playing sounds holds.
+	/// </summary>
+	public static void MakeSounds()
+	{
 		SoundsManager sounds = Make<SoundsManager>("SoundsManager");
 		sounds.m_playerSounds = sounds.gameObject.AddComponent<PlayerSounds>();
 		sounds.m_enviroSounds = sounds.gameObject.AddComponent<EnvironmentSounds>();
 		FillClips(sounds.m_playerSounds);
 		FillClips(sounds.m_enviroSounds);
-		Make<Analytics>("Analytics");
 	}
 
 	public static void MakeMenu()
@@ -238,14 +247,16 @@ public class ChapterRig
 
 	public void Build()
 	{
+		// The chapter manager wakes first: the book's Awake reads it.
+		m_chapter = Make<ChapterManager>("ChapterManager");
 		if (GameManager.s_instance == null) MakeManagers(s_chapterScene);
+		else MakeSounds();
 		m_ui = MakeInterface();
 		m_book = m_ui.m_book;
 		m_dialog = m_ui.m_dialog;
 		m_monolog = m_ui.m_monolog;
 		MakeHero(Vector3.zero);
 
-		m_chapter = Make<ChapterManager>("ChapterManager");
 		m_chapter.m_tracerName = "Port";
 		m_chapter.m_introId = "PortIntro";
 		m_chapter.m_startPoint = Make("StartPoint", m_chapter.transform).transform;

@@ -218,7 +218,6 @@ public class PlayerPuzzle : Player
 		m_isMovingSomething = false;
 		m_flipped = false;
 		m_cancelJump = true;
-		m_facingRight = true;
 		m_back = false;
 		// Components
 		m_crawlZone = null;

@@ -136,8 +136,10 @@ public class ChapterTests
 		checkpoint.Save(rig.m_puzzles[0].m_parts[1]);
 		Assert.True(box.activeSelf);
 		Assert.Equal(new Vector3(2f, 0f, 0f), GameState.s_characterPosition);
+		rig.m_player.TurnLeft();
 		rig.m_chapter.Reinit();
 		Assert.Equal(new Vector3(2f, 0f, 0f), rig.m_hero.transform.position);
+		Assert.Equal(0f, rig.m_hero.transform.eulerAngles.y, 3);
 	}
 
 	[Fact]

@@ -77,6 +77,7 @@ public class CoreJobsTests
 		Dialog d = tm.GetDialogByID("Captain");
 		Assert.Equal(3, d.DialogLines.Count);
 		Assert.Equal("Talk", d.DialogLines[0].Anim); Assert.Equal(1f, d.DialogLines[0].Timer); Assert.Equal("player", d.DialogLines[1].Type);
+		Assert.Equal(string.Empty, d.DialogLines[2].Anim);
 		Assert.Equal("Une note déchirée.\nElle parle d'un bateau.", tm.GetClueDescription("Note"));
 		Assert.Equal("Restez appuyé pour marcher.", tm.GetInstructionByID("Move"));
 		Assert.Null(tm.GetDialogByID("captain"));

@@ -31,6 +31,7 @@ public class StartTests
 		Assert.Equal(ChapterRig.s_chapterScene, SceneManager.GetActiveScene().name);
 		Assert.Equal(0, GameManager.s_instance.m_currentScene);
 		Assert.False(StorageManager.FileExist());
+		Assert.True(SoundsManager.s_instance);
 		Host.RunSeconds(2.5f);
 		Assert.True(s_chapter.m_monolog.m_bubble.activeSelf);
 	}
@@ -40,6 +41,7 @@ public class StartTests
 	{
 		RegisterScenes();
 		GameManager.s_instance.m_currentScene = 0;
+		GameState.s_currentPuzzle = 1;
 		GameManager.s_instance.SaveGame();
 		GameState.Reinit();
 		SceneManager.LoadScene("01-Menu");
@@ -49,5 +51,6 @@ public class StartTests
 		Object.FindObjectOfType<UIMenu>().Continue();
 		Host.RunSeconds(1f);
 		Assert.Equal(ChapterRig.s_chapterScene, SceneManager.GetActiveScene().name);
+		Assert.True(s_chapter.m_book.m_button.activeSelf);
 	}
 }
