@@ -99,7 +99,15 @@ public class AnimatedDoor : Blocking
 
     public override void Reinit()
     {
-        m_animator.Rebind();
+        if (m_animator != null)
+        {
+            m_animator.Rebind();
+        }
+        else
+        {
+            m_inRotation = false;
+            transform.localRotation = Quaternion.Euler(-90, 0, m_close);
+        }
     }
 
 }

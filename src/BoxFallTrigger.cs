@@ -47,7 +47,7 @@ public class BoxFallTrigger : MonoBehaviour
 			m_isFalling = true;
 			if (m_soundName != string.Empty)
 			{
-				SoundsManager.s_instance.PlayInteractionSound("Trunk");
+				SoundsManager.s_instance.PlayInteractionSound(m_soundName);
 			}
 		}
 	}

@@ -111,6 +111,7 @@ public class Cobra : Enemy
     public override void Reinit()
     {
         m_playerDetected = false;
+        m_dead = false;
         // Rebind returns the animator to its default state, clearing the Warning, Bite and Death
         // states.
         m_animator.Rebind();

@@ -10,6 +10,7 @@ public class Destroyable : MonoBehaviour
     protected Collider m_collider;
     
     public GameObject m_effect;
+    protected GameObject m_spawnedEffect;
     protected bool m_isBroken = false;
     public string m_soundName;
 
@@ -36,9 +37,9 @@ public class Destroyable : MonoBehaviour
             }
             m_player.ResetFieldOfView();
             if (m_effect != null) {
-                GameObject effect = Instantiate(m_effect);
+                m_spawnedEffect = Instantiate(m_effect);
                 // The effect is spawned 0.5 units above the object's position.
-                effect.transform.position = new Vector3(transform.position.x, transform.position.y + 0.5f, transform.position.z);
+                m_spawnedEffect.transform.position = new Vector3(transform.position.x, transform.position.y + 0.5f, transform.position.z);
             }
         }
     }
@@ -56,8 +57,8 @@ public class Destroyable : MonoBehaviour
             m_animator.Rebind();
         }
         gameObject.SetActive(true);
-        if (m_effect != null) {
-            m_effect.SetActive(false);
+        if (m_spawnedEffect != null) {
+            m_spawnedEffect.SetActive(false);
         }
     }
 
@@ -73,8 +74,8 @@ public class Destroyable : MonoBehaviour
         if (m_animator != null) {
             m_animator.SetTrigger("DoAnim");
         }
-        if (m_effect != null) {
-            m_effect.SetActive(false);
+        if (m_spawnedEffect != null) {
+            m_spawnedEffect.SetActive(false);
         }
     }
 }

@@ -30,9 +30,8 @@ public class Drawbridge : MonoBehaviour {
 
 			transform.localRotation = Quaternion.Euler(0,0,zRot);
 
-			// Exact equality works because Lerp clamps t at 1 and then returns m_finalAngle
-			// itself.
-			if(zRot == m_finalAngle)
+			// Lerp clamps t at 1, so the rotation ends on the frame where m_time reaches 1.
+			if(m_time >= 1)
 			{
 				m_inRotation = false;
 				m_effect.SetActive(true);

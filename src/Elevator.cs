@@ -96,7 +96,10 @@ public class Elevator : MonoBehaviour {
 
 	public void Reinit() {
 		m_inProcess = false;
-		// Only y goes back to the start; x and z are kept. m_isDown and m_isUp are not reset.
+		m_isDown = false;
+		m_isUp = false;
+		m_woodBroken = false;
+		// Only y goes back to the start; x and z are kept.
 		transform.localPosition = new Vector3(transform.localPosition.x, m_startPos.localPosition.y, transform.localPosition.z);
 		m_animatorBoard.GetComponent<Animator>().Rebind();
 		m_collider.SetActive(true);

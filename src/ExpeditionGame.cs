@@ -178,7 +178,7 @@ public class ExpeditionGame : MonoBehaviour
 			m_audio.Stop();
 		}
 		m_tweenDialog.PlayReverse();
-		m_fading.PlayReverse();
+		m_fading.PlayForward();
 		yield return (new WaitForSeconds(0.75f));
 		m_isStarted = true;
 		m_game.SetActive(true);

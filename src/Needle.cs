@@ -62,8 +62,6 @@ public class Needle : MonoBehaviour
 	{
 		if (BoardGame.s_instance.m_isStarted && !m_inTransition)
 		{
-			// Set before the move so a second press during the tween is ignored until EndTween.
-			m_inTransition = true;
 			int currentPosition = m_currentValue + m_delta;
 			// The result wraps by 10 and stays within 0..10 for deltas within ±10. For example, 8
 			// + 4 = 12 becomes 2, and 2 - 5 = -3 becomes 7.
@@ -78,6 +76,8 @@ public class Needle : MonoBehaviour
 
 			if (currentPosition != m_currentValue)
 			{
+				// Set before the move so a second press during the tween is ignored until EndTween.
+				m_inTransition = true;
 				m_tweenPos.from.x = m_currentValue * m_stepSize;
 				m_tweenPos.to.x = currentPosition * m_stepSize;
 

@@ -74,12 +74,11 @@ public class PaintPot : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes no parameter, so m_pressed toggles to tell press from release. This relies on the
-    /// calls alternating down, up, down.
+    /// NGUI sends true on press and false on release; m_pressed keeps the last of them.
     /// </summary>
-    private void OnPress() {
+    private void OnPress(bool pressed) {
         if (PaintGame.s_instance.m_isStarted) {
-            if (!m_pressed) {
+            if (pressed) {
                 m_pressed = true;
                 if (!m_isDragged && PaintGame.s_instance.CanInteract()) {
                     m_isDragged = true;

@@ -61,7 +61,7 @@ public class Pipe : MonoBehaviour
             // the accumulated m_currentRotation (e.g. 450).
             int rot = RoundFloatToInt(transform.localRotation.eulerAngles.z);
             Debug.Log(name + " : local rot = " + rot);
-            if (rot > 360) {
+            if (rot >= 360) {
                 rot = rot % 360;
             }
             Debug.Log(name + " : current = " + rot);

@@ -52,8 +52,8 @@ public class PipesGame : MonoBehaviour
     public void EndGame() {
         for (int i = 0; i < m_pipes.Length; i++) {
             m_pipes[i].EndAnimation();
-            StartCoroutine(LaunchAnimation());
         }
+        StartCoroutine(LaunchAnimation());
     }
 
     private IEnumerator ActiveGame() {

@@ -31,8 +31,8 @@ public class Plateform : MonoBehaviour {
 
 			transform.localPosition=new Vector3(0, 0, posZ);
 
-			// Lerp clamps t at 1, so posZ reaches m_finalHeight exactly and the loop stops.
-			if(posZ == m_finalHeight)
+			// Lerp clamps t at 1, so the translation ends on the frame where m_time reaches 1.
+			if(m_time >= 1)
 			{
 				m_inTranslation = false;
 			}

@@ -713,7 +713,7 @@ public class PlayerPuzzle : Player
 			MediumSpeed();
 
 			m_anim.Pull(false);
-			m_anim.Pull(true);
+			m_anim.Push(false);
 
 			m_anim.MoveSomething(false);
 		}

@@ -140,7 +140,7 @@ public class Receptacle : InteractiveObject {
 		m_isActive = false;
 		if(m_animator != null)
 		{
-			m_animator.SetTrigger("DoAnim");
+			m_animator.SetTrigger(m_animName);
 		}
 		this.GetComponent<Collider>().enabled = false;
 		foreach(GameObject p_go in m_toDesactive)

@@ -44,10 +44,10 @@ public class UIInvestigationBook : MonoBehaviour {
 			m_sectionLieux.m_lastPage = GameState.s_placeLastPage;
 			m_sectionIndices.m_lastPage = GameState.s_cluesLastPage;
 			m_sectionInfos.m_lastPage = GameState.s_infoLastPage;
-			m_sectionCartel.m_pages[m_sectionCartel.m_lastPage].GetComponent<UIPage>().m_currentContent =GameState.s_cartelCurrentContent;
-			m_sectionLieux.m_pages[m_sectionLieux.m_lastPage].GetComponent<UIPage>().m_currentContent =GameState.s_placeCurrentContent;
-			m_sectionIndices.m_pages[m_sectionIndices.m_lastPage].GetComponent<UIPage>().m_currentContent =GameState.s_cluesCurrentContent;
-			m_sectionInfos.m_pages[m_sectionInfos.m_lastPage].GetComponent<UIPage>().m_currentContent =GameState.s_infoCurrentContent;
+			m_sectionCartel.m_pages[Mathf.Max(0, m_sectionCartel.m_lastPage)].GetComponent<UIPage>().m_currentContent =GameState.s_cartelCurrentContent;
+			m_sectionLieux.m_pages[Mathf.Max(0, m_sectionLieux.m_lastPage)].GetComponent<UIPage>().m_currentContent =GameState.s_placeCurrentContent;
+			m_sectionIndices.m_pages[Mathf.Max(0, m_sectionIndices.m_lastPage)].GetComponent<UIPage>().m_currentContent =GameState.s_cluesCurrentContent;
+			m_sectionInfos.m_pages[Mathf.Max(0, m_sectionInfos.m_lastPage)].GetComponent<UIPage>().m_currentContent =GameState.s_infoCurrentContent;
 		}
 		m_sectionCartel.Init();
 		m_sectionInfos.Init();
@@ -67,24 +67,24 @@ public class UIInvestigationBook : MonoBehaviour {
 		GameState.s_cluesLastPage = m_sectionIndices.m_lastPage;
 		GameState.s_infoLastPage = m_sectionInfos.m_lastPage ;
 
-		GameState.s_cartelCurrentContent = m_sectionCartel.m_pages[m_sectionCartel.m_lastPage].GetComponent<UIPage>().m_currentContent  ;
-		GameState.s_placeCurrentContent = m_sectionLieux.m_pages[m_sectionLieux.m_lastPage].GetComponent<UIPage>().m_currentContent   ;
-		GameState.s_cluesCurrentContent = m_sectionIndices.m_pages[m_sectionIndices.m_lastPage].GetComponent<UIPage>().m_currentContent ;
-		GameState.s_infoCurrentContent = m_sectionInfos.m_pages[m_sectionInfos.m_lastPage].GetComponent<UIPage>().m_currentContent    ;
+		GameState.s_cartelCurrentContent = m_sectionCartel.m_pages[Mathf.Max(0, m_sectionCartel.m_lastPage)].GetComponent<UIPage>().m_currentContent  ;
+		GameState.s_placeCurrentContent = m_sectionLieux.m_pages[Mathf.Max(0, m_sectionLieux.m_lastPage)].GetComponent<UIPage>().m_currentContent   ;
+		GameState.s_cluesCurrentContent = m_sectionIndices.m_pages[Mathf.Max(0, m_sectionIndices.m_lastPage)].GetComponent<UIPage>().m_currentContent ;
+		GameState.s_infoCurrentContent = m_sectionInfos.m_pages[Mathf.Max(0, m_sectionInfos.m_lastPage)].GetComponent<UIPage>().m_currentContent    ;
 		
 		PlayerPrefs.SetInt("Allowed", 1);
 
 		// Merge rule: keep the higher page. If this session reached a later page than the stored
-		// one, its content index replaces the stored one. Otherwise the higher content index is
-		// kept. Example: stored page 2, content 3, and session page 3, content 0, give page 3,
-		// content 0. Stored page 3, content 1, and session page 3, content 2, give page 3, content
-		// 2.
+		// one, its content index replaces the stored one. On the same page the higher content
+		// index is kept; an earlier page leaves the stored one. Example: stored page 2, content 3,
+		// and session page 3, content 0, give page 3, content 0. Stored page 3, content 1, and
+		// session page 3, content 2, give page 3, content 2.
 		if (PlayerPrefs.HasKey(GameState.s_cartelPageName)) {
 			int page = Mathf.Max(GameState.s_cartelLastPage, PlayerPrefs.GetInt(GameState.s_cartelPageName));
 		
 			if(GameState.s_cartelLastPage  > PlayerPrefs.GetInt(GameState.s_cartelPageName)){
 				PlayerPrefs.SetInt(GameState.s_cartelContentName, GameState.s_cartelCurrentContent);
-			}else{
+			}else if(GameState.s_cartelLastPage == PlayerPrefs.GetInt(GameState.s_cartelPageName)){
 				int content = Mathf.Max(GameState.s_cartelCurrentContent,PlayerPrefs.GetInt(GameState.s_cartelContentName));
 				PlayerPrefs.SetInt(GameState.s_cartelContentName,content);
 			}
@@ -101,7 +101,7 @@ public class UIInvestigationBook : MonoBehaviour {
 			int page = Mathf.Max(GameState.s_placeLastPage, PlayerPrefs.GetInt(GameState.s_placePageName));
 			if(GameState.s_placeLastPage > PlayerPrefs.GetInt(GameState.s_placePageName)){
 				PlayerPrefs.SetInt(GameState.s_placeContentName, GameState.s_placeCurrentContent);
-			}else{
+			}else if(GameState.s_placeLastPage == PlayerPrefs.GetInt(GameState.s_placePageName)){
 				int content = Mathf.Max(GameState.s_placeCurrentContent,PlayerPrefs.GetInt(GameState.s_placeContentName));
 				PlayerPrefs.SetInt(GameState.s_placeContentName, content);
 			}
@@ -115,7 +115,7 @@ public class UIInvestigationBook : MonoBehaviour {
 			int page = Mathf.Max(GameState.s_cluesLastPage, PlayerPrefs.GetInt(GameState.s_cluesPageName));
 			if(GameState.s_cluesLastPage  > PlayerPrefs.GetInt(GameState.s_cluesPageName)){
 				PlayerPrefs.SetInt(GameState.s_cluesContentName, GameState.s_cluesCurrentContent);
-			}else{
+			}else if(GameState.s_cluesLastPage == PlayerPrefs.GetInt(GameState.s_cluesPageName)){
 				int content = Mathf.Max(GameState.s_cluesCurrentContent,PlayerPrefs.GetInt(GameState.s_cluesContentName));
 				PlayerPrefs.SetInt(GameState.s_cluesContentName,content);
 			}
@@ -129,7 +129,7 @@ public class UIInvestigationBook : MonoBehaviour {
 			int page = Mathf.Max(GameState.s_infoLastPage, PlayerPrefs.GetInt(GameState.s_infoPageName));
 			if(GameState.s_infoLastPage  > PlayerPrefs.GetInt(GameState.s_infoPageName)){
 				PlayerPrefs.SetInt(GameState.s_infoContentName, GameState.s_infoCurrentContent);
-			}else{
+			}else if(GameState.s_infoLastPage == PlayerPrefs.GetInt(GameState.s_infoPageName)){
 				int content = Mathf.Max(GameState.s_infoCurrentContent,PlayerPrefs.GetInt(GameState.s_infoContentName));
 				PlayerPrefs.SetInt(GameState.s_infoContentName,content);
 			}

@@ -99,17 +99,18 @@ public class UISection : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Fills the current page first. Only when it is full, and a page remains, does the next page
-	/// unlock with its first entry. When every page is full nothing happens.
+	/// Fills the current page first. Only when it is full, or none is unlocked yet, and a page
+	/// remains, does the next page unlock with its first entry. When every page is full nothing
+	/// happens.
 	/// </summary>
 	public void ActiveNewContent() {
 		Debug.Log ("Active new content " + name);
-		if(!m_currentPage.m_full){
+		if(m_currentPage != null && !m_currentPage.m_full){
 			Debug.Log ("Active another text " + name);
 			m_iconNew.SetActive(true);
 			m_currentPage.AddNextContent();
 		}else if(m_lastPage < m_pages.Length-1){
-			m_nextButton.SetActive(true);
+			m_nextButton.SetActive(m_lastPage > -1);
 			m_lastPage++;
 			Debug.Log ("Active new page " + name);
 			m_iconNew.SetActive(true);

@@ -103,6 +103,8 @@ public class ChapterTests
 		Assert.True(rig.m_puzzles[0].m_isSolved);
 		Assert.Equal(77f, door.transform.localEulerAngles.z, 2);
 		Assert.False(door.GetComponent<Collider>().enabled);
+		door.Reinit();
+		Assert.Equal(180f, door.transform.localEulerAngles.z, 2);
 		Assert.Equal(new[] { false, false }, GameState.s_currentParts);
 		rig.m_chapter.NextPuzzle();
 		Assert.True(animated.GetComponent<Animator>().GetBool("DoAnim"));

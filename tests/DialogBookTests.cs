@@ -231,6 +231,8 @@ public class DialogBookTests
 		GameState.s_cartelLastPage = 2;
 		GameState.s_cartelCurrentContent = 0;
 		GameState.s_placeCurrentContent = 1;
+		GameState.s_infoLastPage = -1;
+		GameState.s_infoCurrentContent = -1;
 		R rig = Chapter();
 		UIInvestigationBook b = rig.m_book;
 		UISection c = b.m_sectionCartel, p = b.m_sectionLieux;
@@ -245,9 +247,12 @@ public class DialogBookTests
 		PlayerPrefs.SetInt("PlaceLastPage", 1);
 		PlayerPrefs.SetInt("PlaceCurrentContent", 0);
 		PlayerPrefs.SetInt("CluesLastPage", 2);
-		PlayerPrefs.SetInt("CluesCurrentContent", 1);
+		PlayerPrefs.SetInt("CluesCurrentContent", 0);
+		b.SaveContent();
 		b.AddLieuxContent();
 		b.AddInfosContent();
+		Assert.True(Entry(b.m_sectionInfos, 0, 0).activeSelf && b.m_sectionInfos.m_labelPage.text == "1/1" && !b.m_sectionInfos.m_nextButton.activeSelf);
+		b.AddIndicesContent();
 		b.SaveContent();
 		Assert.Equal(2, GameState.s_cartelLastPage);
 		Assert.Equal(1, GameState.s_placeCurrentContent);
@@ -256,9 +261,9 @@ public class DialogBookTests
 		Assert.Equal(1, PlayerPrefs.GetInt("PlaceLastPage"));
 		Assert.Equal(1, PlayerPrefs.GetInt("PlaceCurrentContent"));
 		Assert.Equal(2, PlayerPrefs.GetInt("CluesLastPage"));
-		Assert.Equal(1, PlayerPrefs.GetInt("CluesCurrentContent"));
+		Assert.Equal(0, PlayerPrefs.GetInt("CluesCurrentContent"));
 		Assert.Equal(0, PlayerPrefs.GetInt("InfoLastPage"));
-		Assert.Equal(1, PlayerPrefs.GetInt("InfoCurrentContent"));
+		Assert.Equal(0, PlayerPrefs.GetInt("InfoCurrentContent"));
 	}
 
 	[Fact]

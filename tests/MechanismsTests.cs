@@ -154,7 +154,7 @@ public class MechanismsTests
 	[Fact]
 	public void DrawbridgeAndPlateformReachTheirEndInAQuarterSecond()
 	{
-		Drawbridge bridge = null;
+		Drawbridge bridge = null, tilted = null;
 		Plateform plate = null;
 		Chapter(() =>
 		{
@@ -162,18 +162,24 @@ public class MechanismsTests
 			bridge.gameObject.AddComponent<AudioSource>();
 			bridge.m_finalAngle = 90f;
 			bridge.m_effect = Inactive("Dust");
+			tilted = Make<Drawbridge>("Tilted");
+			tilted.gameObject.AddComponent<AudioSource>();
+			tilted.transform.localRotation = Quaternion.Euler(0f, 0f, 45f);
+			tilted.m_finalAngle = -45f;
+			tilted.m_effect = Inactive("Dust");
 			plate = Make<Plateform>("Plate", At(3, 3));
 			plate.gameObject.AddComponent<AudioSource>();
 			plate.m_finalHeight = 2f;
 		});
 		bridge.Active();
+		tilted.Active();
 		plate.Active();
 		Assert.True(Plays(bridge, "m_drawbridge") && Plays(plate, "m_plateform"));
 		Host.RunSeconds(0.2f);
 		Assert.False(bridge.m_effect.activeSelf);
 		Host.RunSeconds(0.1f);
 		Assert.Equal(90f, bridge.transform.localEulerAngles.z, 3);
-		Assert.True(bridge.m_effect.activeSelf);
+		Assert.True(bridge.m_effect.activeSelf && tilted.m_effect.activeSelf);
 		Assert.Equal(new Vector3(0f, 0f, 2f), plate.transform.localPosition);
 	}
 
@@ -240,6 +246,10 @@ public class MechanismsTests
 		Assert.True(m_rig.m_hero.transform.parent == null && m_rig.m_camera.enabled && !room.transform.GetChild(0).gameObject.activeSelf);
 		Host.RunSeconds(1.6f);
 		Assert.True(Control && !lift.m_camera.activeSelf);
+		lift.Reinit();
+		lift.Down();
+		Host.RunSeconds(2.6f);
+		Assert.True(lift.transform.position.y < -1f && !lift.m_collider.activeSelf);
 	}
 
 	[Fact]

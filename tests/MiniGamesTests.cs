@@ -46,7 +46,7 @@ public class MiniGamesTests
 			board.m_machineAnimator = ChapterRig.Make<Animator>("Machine");
 			board.m_tweenRun = board.m_machineAnimator.gameObject.AddComponent<TweenPosition>();
 			board.m_tweenRun.enabled = false;
-			board.m_needles = new[] { MakeNeedle(board.transform, 8, 2, 4, 1), MakeNeedle(board.transform, 2, 7, 1, -5) };
+			board.m_needles = new[] { MakeNeedle(board.transform, 8, 2, 4, 1), MakeNeedle(board.transform, 2, 7, 10, -5) };
 			return board;
 		});
 	}
@@ -97,6 +97,10 @@ public class MiniGamesTests
 		Host.RunSeconds(0.5f);
 		Assert.Equal(9, first.m_currentValue);
 		Assert.True(Lit(first));
+		Needle second = board.m_needles[1];
+		second.ChangeDirect();
+		second.ChangeIndirect();
+		Assert.Equal(7, second.m_currentValue);
 
 		board.CheckResult();
 		Assert.True(board.m_button.activeSelf);

@@ -127,6 +127,8 @@ public class ObjectsTests
 			lockr = Item<Receptacle>("Lock", -1f);
 			lockr.m_expectedObject = "KeyCopy";
 			lockr.m_animator = lockr.gameObject.AddComponent<Animator>();
+			lockr.m_animName = "Open";
+			lockr.gameObject.AddComponent<BoxCollider>();
 			lockr.m_delayEnd = 1f;
 			lockr.m_soundName = "WoodDoor";
 			door = ChapterRig.Inactive("Door");
@@ -149,7 +151,7 @@ public class ObjectsTests
 		Assert.True(copy != null && lockr.IsActive());
 		s_rig.m_chapter.ActiveControl(true);
 		lockr.ObjectReceived();
-		Assert.True(lockr.m_animator.GetBool("DoAnim"));
+		Assert.True(lockr.m_animator.GetBool("Open"));
 		Assert.Equal("m_woodDoor", Sound(3).clip.name);
 		Host.RunFrame();
 		Assert.True(copy == null);
@@ -157,6 +159,9 @@ public class ObjectsTests
 		Assert.False(door.activeSelf);
 		Host.RunSeconds(1f);
 		Assert.True(door.activeSelf);
+		lockr.Reinit();
+		lockr.Desactive();
+		Assert.True(lockr.m_animator.GetBool("Open"));
 	}
 
 	[Fact]
@@ -341,6 +346,9 @@ public class ObjectsTests
 		Assert.False(crate.IsBroken());
 		Assert.True(collider.enabled);
 		Assert.False(crate.GetComponent<Animator>().GetBool("DoAnim"));
+		Assert.Equal(0, Count("Debris(Clone)"));
+		crate.BrokeIt();
+		Assert.Equal(1, Count("Debris(Clone)"));
 		Sound(3).Stop();
 		wall.Desactive();
 		Assert.True(wall.IsBroken() && !wall.GetComponent<Collider>().enabled && !Sound(3).isPlaying);

@@ -129,9 +129,11 @@ public class PouringGamesTests
 		game.gameObject.SetActive(true);
 		Host.RunSeconds(0.8f);
 		Drag(game.m_paintPots[0], game.m_paintPots[1]);
+		Down(game.m_paintPots[2]);
 		Host.RunSeconds(1f);
 		Assert.Equal("2L", Text(game.m_paintPots[0]));
 		game.Quit();
+		Up(game.m_paintPots[2], null);
 		Host.RunSeconds(1.6f);
 		Assert.False(game.gameObject.activeSelf);
 		Assert.False(game.m_panelGame.activeSelf);
@@ -139,6 +141,10 @@ public class PouringGamesTests
 		Assert.True(rig.m_player.CanControl());
 		Assert.Equal("5L", Text(game.m_paintPots[0]));
 		Assert.Equal("2L", Text(game.m_paintPots[1]));
+		game.gameObject.SetActive(true);
+		Host.RunSeconds(0.8f);
+		Down(game.m_paintPots[2]);
+		Assert.Equal(3, game.m_paintPots[2].GetComponent<UISprite>().depth);
 	}
 
 	private static Pipe MakePipe(string name, Transform parent, float start, params float[] good)
@@ -164,7 +170,7 @@ public class PouringGamesTests
 			game.m_nextGame = Inactive("NextGame");
 			a = MakePipe("PipeA", game.transform, 270f, 0f);
 			b = MakePipe("PipeB", game.transform, 0f, 90f, 270f);
-			game.m_pipes = new[] { a, b };
+			game.m_pipes = new[] { a, b, MakePipe("PipeC", game.transform, 359.6f, 0f) };
 		});
 		game.gameObject.SetActive(true);
 		Host.RunFrame();

@@ -305,6 +305,9 @@ public class RunnerTests
 		cobra.Die();
 		Assert.Equal(1, Count("Effect"));
 		Assert.Null(Sound(2));
+		cobra.Reinit();
+		cobra.DetectPlayer();
+		Assert.Equal(2, Count("Effect"));
 
 		Cobra biter = MakeCobra(8f);
 		Host.RunSeconds(1f);
