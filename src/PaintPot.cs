@@ -25,7 +25,6 @@ public class PaintPot : MonoBehaviour
     private float m_timePerLiter = 0.25f;
     private float m_currentTime = 0;
     private float m_totalTime;
-    private bool m_pressed = false;
 
     private void Start() {
         m_tweenColor = GetComponentInChildren<TweenColor>();
@@ -74,12 +73,11 @@ public class PaintPot : MonoBehaviour
     }
 
     /// <summary>
-    /// NGUI sends true on press and false on release; m_pressed keeps the last of them.
+    /// NGUI sends true on press and false on release.
     /// </summary>
     private void OnPress(bool pressed) {
         if (PaintGame.s_instance.m_isStarted) {
             if (pressed) {
-                m_pressed = true;
                 if (!m_isDragged && PaintGame.s_instance.CanInteract()) {
                     m_isDragged = true;
                     // Raises depth by 3 so the pot draws above the others while dragged. The
@@ -93,7 +91,6 @@ public class PaintPot : MonoBehaviour
                 }
             }
             else {
-                m_pressed = false;
                 if (m_isDragged) {
                     m_isDragged = false;
                     // Undoes exactly the +3 depth and the collider change made on press.
