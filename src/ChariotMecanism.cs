@@ -25,9 +25,9 @@ public class ChariotMecanism : MonoBehaviour
 		{
 			// The box rises one unit per unit of straight-line distance: a chariot 2 units from
 			// start lifts it 2 units. The distance ignores direction.
-			float num = Vector3.Distance(m_chariot.position, m_startCharriotPos.position);
-			Debug.Log("Distance chariot = " + num);
-			m_boxToRaise.position = new Vector3(m_boxToRaise.position.x, m_startBoxPos.position.y + num, m_boxToRaise.position.z);
+			float distance = Vector3.Distance(m_chariot.position, m_startCharriotPos.position);
+			Debug.Log("Distance chariot = " + distance);
+			m_boxToRaise.position = new Vector3(m_boxToRaise.position.x, m_startBoxPos.position.y + distance, m_boxToRaise.position.z);
 		}
 	}
 }

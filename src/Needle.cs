@@ -58,35 +58,35 @@ public class Needle : MonoBehaviour
 		ChangePosition(m_indirectAmount);
 	}
 
-	private void ChangePosition(int m_delta)
+	private void ChangePosition(int delta)
 	{
 		if (BoardGame.s_instance.m_isStarted && !m_inTransition)
 		{
-			int currentPosition = m_currentValue + m_delta;
+			int newPosition = m_currentValue + delta;
 			// The result wraps by 10 and stays within 0..10 for deltas within ±10. For example, 8
 			// + 4 = 12 becomes 2, and 2 - 5 = -3 becomes 7.
-			if (currentPosition < 0)
+			if (newPosition < 0)
 			{
-				currentPosition = 10 + currentPosition;
+				newPosition = 10 + newPosition;
 			}
-			else if (currentPosition > 10)
+			else if (newPosition > 10)
 			{
-				currentPosition -= 10;
+				newPosition -= 10;
 			}
 
-			if (currentPosition != m_currentValue)
+			if (newPosition != m_currentValue)
 			{
 				// Set before the move so a second press during the tween is ignored until EndTween.
 				m_inTransition = true;
 				m_tweenPos.from.x = m_currentValue * m_stepSize;
-				m_tweenPos.to.x = currentPosition * m_stepSize;
+				m_tweenPos.to.x = newPosition * m_stepSize;
 
 				m_tweenPos.ResetToBeginning();
 				m_tweenPos.PlayForward();
 
-				m_currentValue = currentPosition;
+				m_currentValue = newPosition;
 
-				Debug.Log("New pos = " + currentPosition);
+				Debug.Log("New pos = " + newPosition);
 			}
 		}
 	}

@@ -37,8 +37,8 @@ public class PNJ : MonoBehaviour {
 				// With an empty m_idleAnim the timer still resets but no trigger is sent.
 				if(m_idleAnim.Length > 0)
 				{
-					string m_animName = m_idleAnim[Random.Range(0,m_idleAnim.Length)];
-					m_animator.SetTrigger(m_animName);
+					string animName = m_idleAnim[Random.Range(0,m_idleAnim.Length)];
+					m_animator.SetTrigger(animName);
 				}
 			}
 		}

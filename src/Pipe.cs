@@ -84,14 +84,14 @@ public class Pipe : MonoBehaviour
     /// <summary>
     /// Rounds half up: 89.5 gives 90, 89.4 gives 89, -0.5 gives 0.
     /// </summary>
-    private int RoundFloatToInt(float num) {
-        int floor = (int)Mathf.Floor(num);
-        float middle = num - floor;
-        if (middle >= 0.5f) {
-            return (int)Mathf.Ceil(num);
+    private int RoundFloatToInt(float value) {
+        int floor = (int)Mathf.Floor(value);
+        float fraction = value - floor;
+        if (fraction >= 0.5f) {
+            return (int)Mathf.Ceil(value);
         }
         else {
-            return (int)Mathf.Floor(num);
+            return (int)Mathf.Floor(value);
         }
     }
 

@@ -32,21 +32,21 @@ public class UIViewport : MonoBehaviour
 		}
 		if (topLeft.gameObject.activeInHierarchy)
 		{
-			Vector3 vector = sourceCamera.WorldToScreenPoint(topLeft.position);
-			Vector3 vector2 = sourceCamera.WorldToScreenPoint(bottomRight.position);
+			Vector3 topLeftScreen = sourceCamera.WorldToScreenPoint(topLeft.position);
+			Vector3 bottomRightScreen = sourceCamera.WorldToScreenPoint(bottomRight.position);
 			// Screen points are normalized to 0..1 with y up, so the bottom-right corner gives the
 			// rect's y. On 1000x500, corners (100,400) and (300,100) give rect (0.1, 0.2, 0.2,
 			// 0.6).
-			Rect rect = new Rect(vector.x / (float)Screen.width, vector2.y / (float)Screen.height, (vector2.x - vector.x) / (float)Screen.width, (vector.y - vector2.y) / (float)Screen.height);
-			float num = fullSize * rect.height;
+			Rect rect = new Rect(topLeftScreen.x / (float)Screen.width, bottomRightScreen.y / (float)Screen.height, (bottomRightScreen.x - topLeftScreen.x) / (float)Screen.width, (topLeftScreen.y - bottomRightScreen.y) / (float)Screen.height);
+			float size = fullSize * rect.height;
 			// Assign only on change to avoid rewriting camera state every frame.
 			if (rect != mCam.rect)
 			{
 				mCam.rect = rect;
 			}
-			if (mCam.orthographicSize != num)
+			if (mCam.orthographicSize != size)
 			{
-				mCam.orthographicSize = num;
+				mCam.orthographicSize = size;
 			}
 			(mCam as Behaviour).enabled = true;
 		}
