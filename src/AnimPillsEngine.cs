@@ -9,7 +9,7 @@ public class AnimPillsEngine : MonoBehaviour
 
 	private GameObject m_cameraAnim;
 
-	private bool m_anim;
+	private bool m_animLaunched;
 
 	private void Start()
 	{
@@ -18,10 +18,10 @@ public class AnimPillsEngine : MonoBehaviour
 
 	private void Update()
 	{
-		// m_anim latches so the sequence starts once, even though the three flags stay true.
-		if (!m_anim && m_animator.GetBool("RatKiller") && m_animator.GetBool("Talc") && m_animator.GetBool("Paint"))
+		// m_animLaunched latches so the sequence starts once, even though the three flags stay true.
+		if (!m_animLaunched && m_animator.GetBool("RatKiller") && m_animator.GetBool("Talc") && m_animator.GetBool("Paint"))
 		{
-			m_anim = true;
+			m_animLaunched = true;
 			StartCoroutine("LaunchAnim");
 		}
 	}

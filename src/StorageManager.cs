@@ -27,9 +27,9 @@ public class StorageManager : MonoBehaviour
 		{
 			File.Delete(Application.persistentDataPath + "/" + m_fileName);
 		}
-		StreamWriter sr = File.CreateText(Application.persistentDataPath + "/" + m_fileName);
-		sr.Write (text);
-		sr.Close ();
+		StreamWriter writer = File.CreateText(Application.persistentDataPath + "/" + m_fileName);
+		writer.Write (text);
+		writer.Close ();
 	}
 	
 	public static string Load ()

@@ -19,7 +19,7 @@ public class UIDialog : UISpeak {
 
 	private DialogLauncher m_dialogLauncher;
 
-	private PNJ m_png;
+	private PNJ m_pnj;
 
 	private float m_delay = 0;
 
@@ -91,7 +91,7 @@ public class UIDialog : UISpeak {
 
 	private IEnumerator DesactiveDialog() {
 		UIManager.s_instance.PlayFade();
-		m_png.Speak (false);
+		m_pnj.Speak (false);
 		m_isActive = false;
 		yield return new WaitForSeconds(1f);
 		transform.GetChild (0).gameObject.SetActive (false);
@@ -106,7 +106,7 @@ public class UIDialog : UISpeak {
 
 	public void SetCurrentDialogLauncher(DialogLauncher dialog) {
 		m_dialogLauncher = dialog;
-		m_png = m_dialogLauncher.transform.GetComponent<PNJ> ();
+		m_pnj = m_dialogLauncher.transform.GetComponent<PNJ> ();
 	}
 
 	public void LaunchDialog(string dialogID) {
@@ -140,10 +140,10 @@ public class UIDialog : UISpeak {
 
 		if (m_currentLine < m_dialogLines.Count) {
 			if (m_dialogLines[m_currentLine].Type == "player") {
-				m_png.Speak(false);
+				m_pnj.Speak(false);
 				ActivePlayer(m_dialogLines[m_currentLine].Text);
 			} else {
-				m_png.Speak(true);
+				m_pnj.Speak(true);
 				ActiveOther(m_dialogLines[m_currentLine].Text);
 				// Only lines that are not the player's carry an animation. Timer is the delay in
 				// seconds before it plays, and an empty Anim means none.
@@ -167,7 +167,7 @@ public class UIDialog : UISpeak {
 	private IEnumerator DelayedAnim () {
 		yield return new WaitForSeconds(m_delay);
 		Debug.Log("Launch anim");
-		m_png.LaunchAnim(m_anim);
+		m_pnj.LaunchAnim(m_anim);
 	}
 
 	/// <summary>
