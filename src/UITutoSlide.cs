@@ -62,7 +62,7 @@ public class UITutoSlide : MonoBehaviour {
 	private IEnumerator DoAnim() {
 		m_animating = true;
 		m_tweenPos.PlayForward();
-		yield return new WaitForSeconds(1f);
+		yield return new WaitForSeconds(m_animDuration);
 		m_animating = false;
 		m_tweenAlpha.PlayForward();
 		yield return new WaitForSeconds(1f);
