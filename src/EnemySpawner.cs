@@ -16,7 +16,7 @@ public class EnemySpawner : MonoBehaviour {
 	{
 		if(m_enemyGo == null)
 		{
-			m_enemyGo = (GameObject)Instantiate(m_enemyPrefab);
+			m_enemyGo = Instantiate(m_enemyPrefab);
 
 			m_enemyGo.transform.parent = this.transform;
 			m_enemyGo.transform.localPosition = Vector3.zero;

@@ -23,12 +23,11 @@ public class ExtraCamera : MonoBehaviour
         float newX = Mathf.Lerp(transform.position.x, m_characterTrs.position.x, Time.deltaTime * m_smooth);
         float newY = transform.position.y;
         float newZ = transform.position.z;
-        Vector3 temp = new Vector3(newX, newY, newZ);
         // The camera moves only when the new x lies strictly between the two points. Otherwise it
         // holds still, so it stops short of the bounds.
-        if (temp.x > m_leftPoint.position.x)
+        if (newX > m_leftPoint.position.x)
         {
-            if (temp.x < m_rightPoint.position.x)
+            if (newX < m_rightPoint.position.x)
             {
                 transform.position = new Vector3(newX, newY, newZ);
             }

@@ -26,13 +26,13 @@ public class ParticlesManager : MonoBehaviour {
 
     public void LaunchSplash(Vector3 pos)
     {
-        GameObject p_splash = (GameObject)Instantiate(m_splashPrefab);
+        GameObject p_splash = Instantiate(m_splashPrefab);
         p_splash.transform.position = pos;
     }
 
     public void LaunchDust(Vector3 pos)
     {
-        GameObject p_dust = (GameObject)Instantiate(m_dustPrefab);
+        GameObject p_dust = Instantiate(m_dustPrefab);
         p_dust.transform.position = pos;
     }
 

@@ -668,8 +668,6 @@ public class PlayerPuzzle : Player
 		// Only the first backward cancel zeroes horizontal velocity. Reinit and Stop rearm it.
 		if(m_cancelJump)
 		{
-			float strength = m_jumpStrengthX * m_currentSpeed;
-
 			if ( dir < 0f )
 			{
 				m_cancelJump = false;
@@ -743,7 +741,7 @@ public class PlayerPuzzle : Player
 	{
 		// The clone is parented at the local origin of m_usableParent. Unity appends "(Clone)" to
 		// its name, which is what GetUsableObject returns.
-		GameObject newObject = Instantiate(newUsable) as GameObject;
+		GameObject newObject = Instantiate(newUsable);
 		newObject.transform.parent = m_usableParent;
 		newObject.transform.localPosition = Vector3.zero;
 		m_usableObject = newObject;

@@ -41,7 +41,7 @@ public class Trap : MonoBehaviour {
 	{
 		if(m_effect != null)
 		{
-			GameObject p_effect = (GameObject)Instantiate(m_effect);
+			GameObject p_effect = Instantiate(m_effect);
 			// Effect spawns 0.5 above and 0.5 toward the camera on z from the trap position.
 			p_effect.transform.position = new Vector3(transform.position.x, transform.position.y + 0.5f, transform.position.z - 0.5f);
 		}

@@ -26,7 +26,7 @@ public class UIViewport : MonoBehaviour
 
 	private void LateUpdate()
 	{
-		if (!(topLeft != null) || !(bottomRight != null))
+		if (topLeft == null || bottomRight == null)
 		{
 			return;
 		}
@@ -37,7 +37,7 @@ public class UIViewport : MonoBehaviour
 			// Screen points are normalized to 0..1 with y up, so the bottom-right corner gives the
 			// rect's y. On 1000x500, corners (100,400) and (300,100) give rect (0.1, 0.2, 0.2,
 			// 0.6).
-			Rect rect = new Rect(topLeftScreen.x / (float)Screen.width, bottomRightScreen.y / (float)Screen.height, (bottomRightScreen.x - topLeftScreen.x) / (float)Screen.width, (topLeftScreen.y - bottomRightScreen.y) / (float)Screen.height);
+			Rect rect = new Rect(topLeftScreen.x / Screen.width, bottomRightScreen.y / Screen.height, (bottomRightScreen.x - topLeftScreen.x) / Screen.width, (topLeftScreen.y - bottomRightScreen.y) / Screen.height);
 			float size = fullSize * rect.height;
 			// Assign only on change to avoid rewriting camera state every frame.
 			if (rect != mCam.rect)
@@ -48,11 +48,11 @@ public class UIViewport : MonoBehaviour
 			{
 				mCam.orthographicSize = size;
 			}
-			(mCam as Behaviour).enabled = true;
+			mCam.enabled = true;
 		}
 		else
 		{
-			(mCam as Behaviour).enabled = false;
+			mCam.enabled = false;
 		}
 	}
 }
